@@ -2,6 +2,7 @@ using System;
 
 partial class Module
 {
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern uint MsiCloseHandle(uint p0);
@@ -11,12 +12,15 @@ partial class Module
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int __CxxRegisterExceptionObject(void* p0, void* p1);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern int MsiProcessMessage(uint p0, int p1, uint p2);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern uint MsiRecordSetInteger(uint p0, uint p1, int p2);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern uint MsiCreateRecord(uint p0);
@@ -32,12 +36,15 @@ partial class Module
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void* LocalFree(void* p0);
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern byte* _mbsinc(byte* p0);
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern byte* _mbsstr(byte* p0, byte* p1);
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern byte* _mbschr(byte* p0, uint p1);
@@ -47,39 +54,49 @@ partial class Module
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint FormatMessageA(uint p0, void* p1, uint p2, uint p3, sbyte* p4, uint p5, sbyte** p6);
+    [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern void AfxThrowOleException(int p0);
+    [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern void AfxThrowMemoryException();
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int InterlockedIncrement(int* p0);
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int InterlockedDecrement(int* p0);
+    [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern void AfxThrowInvalidArgException();
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void StringArraySetAtGrow(CStringArray* p0, int p1, global::ATL.CStringA* p2);
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint strlen(sbyte* p0);
+    [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern global::ATL.IAtlStringMgr* AfxGetStringManager();
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void* memmove(void* p0, void* p1, uint p2);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint MsiRecordSetStringA(uint p0, uint p1, sbyte* p2);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void DestroyStringArray(CStringArray* p0);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint MsiSetPropertyA(uint p0, sbyte* p1, sbyte* p2);
@@ -90,9 +107,11 @@ partial class Module
     [System.Runtime.CompilerServices.SpecialName]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern CStringArray* ConstructStringArray(CStringArray* p0);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint MsiGetFileVersionA(sbyte* p0, sbyte* p1, uint* p2, sbyte* p3, uint* p4);
+    [System.Runtime.InteropServices.DllImport("shell32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int SHGetFolderPathA(HWND__* p0, int p1, void* p2, uint p3, sbyte* p4);
@@ -108,33 +127,43 @@ partial class Module
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern uint GetThreadLocale();
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int GetVersionExA(_OSVERSIONINFOA* p0);
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint SizeofResource(HINSTANCE__* p0, HRSRC__* p1);
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void* LockResource(void* p0);
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void* LoadResource(HINSTANCE__* p0, HRSRC__* p1);
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern HRSRC__* FindResourceA(HINSTANCE__* p0, sbyte* p1, sbyte* p2);
+    [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern HINSTANCE__* AfxFindStringResourceHandle(uint p0);
+    [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
+    [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint MsiGetPropertyA(uint p0, sbyte* p1, sbyte* p2, uint* p3);
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void* malloc(uint p0);
+    [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void free(void* p0);
