@@ -50,21 +50,14 @@ public class ComInteropTests
         Assert.Null(CodeBase());
     }
 
-    [Fact]
-    public void RegisterRollbackLogsAFailureAndGoesOn()
+    [Theory]
+    [InlineData("RegisterRollbackCOMInteropAssembly", "register", true)]
+    [InlineData("UnregisterRollbackCOMInteropAssembly", "unregister", false)]
+    public void RollbackLogsAFailureAndGoesOn(string entryPoint, string verb, bool registered)
     {
-        Run("UnregisterCOMInteropAssembly", Good, out _);
-        Assert.Equal(0u, Run("RegisterRollbackCOMInteropAssembly", Missing + "|" + Good, out string log));
-        Assert.Contains("Info: Could not register the assembly " + Missing, log);
-        Assert.NotNull(CodeBase());
-    }
-
-    [Fact]
-    public void UnregisterRollbackLogsAFailureAndGoesOn()
-    {
-        Run("RegisterCOMInteropAssembly", Good, out _);
-        Assert.Equal(0u, Run("UnregisterRollbackCOMInteropAssembly", Missing + "|" + Good, out string log));
-        Assert.Contains("Info: Could not unregister the assembly " + Missing, log);
-        Assert.Null(CodeBase());
+        Run(registered ? "UnregisterCOMInteropAssembly" : "RegisterCOMInteropAssembly", Good, out _);
+        Assert.Equal(0u, Run(entryPoint, Missing + "|" + Good, out string log));
+        Assert.Contains("Info: Could not " + verb + " the assembly " + Missing, log);
+        Assert.Equal(registered, CodeBase() != null);
     }
 }
