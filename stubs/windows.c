@@ -64,7 +64,7 @@ static unsigned findEntry(unsigned char *root, unsigned offset, unsigned id)
 void *FindResourceA(unsigned char *module, const char *name, const char *type)
 {
     unsigned char *pe = module + U32(module + 0x3C), *root;
-    unsigned directory = U32(pe + 24 + (U16(pe + 24) == 0x20B ? 112 : 96) + 16);
+    unsigned directory = U32(pe + 24 + 96 + 16); /* PE32: the resource entry of the data directory */
     if (!directory || !(root = fromRva(module, directory)))
         return NULL;
     unsigned offset = findEntry(root, 0x80000000, (unsigned)(size_t)type);
