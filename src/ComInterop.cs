@@ -44,7 +44,7 @@ partial class Module
                 {
                     continue;
                 }
-                int hr = global::Module.RegisterAssembly(&helper, (sbyte*)*(int*)&path, register, &error);
+                int hr = global::Module.RegisterAssembly(&helper, global::Module.GetString((global::ATL.CSimpleStringA*)&path), register, &error);
                 if (hr < 0)
                 {
                     // INSTALLMESSAGE_INFO only logs a rollback's failure; INSTALLMESSAGE_ERROR shows it.

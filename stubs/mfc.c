@@ -11,6 +11,7 @@ typedef struct StringData { StringManager *manager; int length, allocLength, ref
 
 extern unsigned char *stubModule;
 void *FindResourceA(unsigned char *module, const char *name, const char *type);
+int InterlockedIncrement(int *value);
 
 static StringManager manager;
 /* The nil string starts with two references, so releasing it never frees it. */
@@ -40,7 +41,7 @@ static StringData *Reallocate(StringManager *self, StringData *data, int chars, 
 
 static StringData *GetNilString(StringManager *self)
 {
-    __sync_add_and_fetch(&nil.header.refs, 1);
+    InterlockedIncrement(&nil.header.refs);
     return &nil.header;
 }
 
