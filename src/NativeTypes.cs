@@ -1,7 +1,7 @@
 using System.Runtime.InteropServices;
 
-// The DLL's native C++ types, opaque as in the decompiled code: each is only its 32-bit size, and
-// Module reads their fields through raw pointers at fixed offsets.
+// The DLL's native C++ types, opaque: each is only its 32-bit size, and Module reads their fields
+// through raw pointers at fixed offsets.
 [StructLayout(LayoutKind.Sequential, Size = 4)] public struct PMSIHANDLE { }
 [StructLayout(LayoutKind.Sequential, Size = 20)] public struct CStringArray { }
 [StructLayout(LayoutKind.Sequential, Size = 1)] public struct CCOMInteropHelperBase { }
