@@ -392,9 +392,9 @@ partial class Module
         }
         return global::Module.GetStringResourceImage(hInstance, resource, id);
     }
-    public static uint GetDefaultMode()
+    public static uint GetConversionCodePage()
     {
-        // Always 3.
+        // CP_THREAD_ACP, the calling thread's ANSI code page.
         return 3u;
     }
     /// <summary>

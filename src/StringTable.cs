@@ -16,9 +16,9 @@ partial class Module
     public static unsafe void SetWideString(global::ATL.CSimpleStringA* h, char* pchSrc, int nLength)
     {
         // Measured first, then converted straight into the string's buffer.
-        int length = global::Module.WideCharToMultiByte(global::Module.GetDefaultMode(), 0u, pchSrc, nLength, null, 0, null, null);
+        int length = global::Module.WideCharToMultiByte(global::Module.GetConversionCodePage(), 0u, pchSrc, nLength, null, 0, null, null);
         sbyte* buffer = global::Module.GetBuffer(h, length);
-        global::Module.WideCharToMultiByte(global::Module.GetDefaultMode(), 0u, pchSrc, nLength, buffer, length, null, null);
+        global::Module.WideCharToMultiByte(global::Module.GetConversionCodePage(), 0u, pchSrc, nLength, buffer, length, null, null);
         global::Module.SetLength(h, length);
     }
     public static unsafe global::ATL.ATLSTRINGRESOURCEIMAGE* GetStringResourceImage(global::HINSTANCE__* hInstance, global::HRSRC__* hResource, uint id)
