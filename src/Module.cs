@@ -208,16 +208,14 @@ partial class Module
             // start marks the first character of the current run of target characters. It is reset
             // whenever a non-target character follows, so after the loop it points at the trailing
             // run only.
-            sbyte* start;
+            sbyte* start = null;
             sbyte* current = (sbyte*)*(int*)h;
-            start = null;
             sbyte ch = *current;
             if (ch != 0)
             {
                 do
                 {
-                    sbyte target = ch;
-                    if (global::Module._mbschr((byte*)pszTargets, (byte)target) != null)
+                    if (global::Module._mbschr((byte*)pszTargets, (byte)ch) != null)
                     {
                         if (start == null)
                         {
@@ -322,7 +320,6 @@ partial class Module
         // Header fields read here: offset 4 holds the data length, 8 the allocated length and 12
         // the refcount.
         global::ATL.CStringData* data = (global::ATL.CStringData*)(*(int*)h - 16);
-        int allocLength;
         int dataLength = *(int*)((nint)data + 4);
         // Never shrinks below the current content, so existing characters survive the Fork or
         // Reallocate.
@@ -338,7 +335,7 @@ partial class Module
         }
         else
         {
-            allocLength = *(int*)((nint)data + 8);
+            int allocLength = *(int*)((nint)data + 8);
             if (allocLength < nLength)
             {
                 // Growth is geometric up to 1024 and linear after that. An alloc of 100 becomes
@@ -384,11 +381,11 @@ partial class Module
         // String resources are stored in blocks of 16 under resource type 6. String id 35 lives in
         // block (35 >> 4) + 1 = 3. The block number is passed as an integer resource name, so it
         // is masked to 16 bits.
-        global::HRSRC__* resource = global::Module.FindResourceA(hInstance, (sbyte*)((long)((ulong)((id >> 4) + 1u) & 65535uL)), (sbyte*)6);
+        global::HRSRC__* resource = global::Module.FindResourceA(hInstance, (sbyte*)(((id >> 4) + 1u) & 65535u), (sbyte*)6);
         if (resource == null)
         {
             // A missing block yields a null image rather than an error.
-            return (global::ATL.ATLSTRINGRESOURCEIMAGE*)0;
+            return null;
         }
         return global::Module.GetStringResourceImage(hInstance, resource, id);
     }
@@ -425,7 +422,7 @@ partial class Module
     {
         // The buffer points into the object itself, 4 bytes past its start, when the inline
         // storage was used. Only heap allocations are freed.
-        if (!(*(int*)h == (nint)h + 4))
+        if (*(int*)h != (nint)h + 4)
         {
             global::Module.FreeHeapBuffer(h);
         }
