@@ -1,6 +1,5 @@
-// ATL's CStringA internals that Module.cs calls: the block behind a string is the 16-byte
-// CStringData header (pStringMgr, nDataLength, nAllocLength, nRefs) followed by the characters, and
-// the string itself holds a pointer to those characters.
+// ATL's CStringA internals that Module.cs calls. The CStringData header's fields are pStringMgr,
+// nDataLength, nAllocLength and nRefs.
 partial class Module
 {
     public static unsafe void ConstructStringA(global::ATL.CStringA* h)
