@@ -5,7 +5,7 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static extern uint MsiCloseHandle(uint p0);
+    public static extern uint MsiCloseHandle(uint hAny);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void __CxxUnregisterExceptionObject(void* p0, int p1);
@@ -15,15 +15,15 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static extern int MsiProcessMessage(uint p0, int p1, uint p2);
+    public static extern int MsiProcessMessage(uint hInstall, int eMessageType, uint hRecord);
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static extern uint MsiRecordSetInteger(uint p0, uint p1, int p2);
+    public static extern uint MsiRecordSetInteger(uint hRecord, uint iField, int iValue);
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static extern uint MsiCreateRecord(uint p0);
+    public static extern uint MsiCreateRecord(uint cParams);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern int __CxxQueryExceptionSize();
@@ -39,15 +39,15 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern byte* _mbsinc(byte* p0);
+    public static unsafe extern byte* _mbsinc(byte* current);
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern byte* _mbsstr(byte* p0, byte* p1);
+    public static unsafe extern byte* _mbsstr(byte* str, byte* strSearch);
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern byte* _mbschr(byte* p0, uint p1);
+    public static unsafe extern byte* _mbschr(byte* str, uint c);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int _mbscmp(byte* p0, byte* p1);
@@ -57,7 +57,7 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static extern void AfxThrowOleException(int p0);
+    public static extern void AfxThrowOleException(int sc);
     [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
@@ -65,11 +65,11 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int InterlockedIncrement(int* p0);
+    public static unsafe extern int InterlockedIncrement(int* addend);
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int InterlockedDecrement(int* p0);
+    public static unsafe extern int InterlockedDecrement(int* addend);
     [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
@@ -80,7 +80,7 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern uint strlen(sbyte* p0);
+    public static unsafe extern uint strlen(sbyte* str);
     [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
@@ -88,18 +88,18 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern void* memmove(void* p0, void* p1, uint p2);
+    public static unsafe extern void* memmove(void* dest, void* src, uint count);
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern uint MsiRecordSetStringA(uint p0, uint p1, sbyte* p2);
+    public static unsafe extern uint MsiRecordSetStringA(uint hRecord, uint iField, sbyte* szValue);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern void DestroyStringArray(CStringArray* p0);
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern uint MsiSetPropertyA(uint p0, sbyte* p1, sbyte* p2);
+    public static unsafe extern uint MsiSetPropertyA(uint hInstall, sbyte* szName, sbyte* szValue);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern uint MsiGetProductInfoA(sbyte* p0, sbyte* p1, sbyte* p2, uint* p3);
@@ -110,11 +110,11 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern uint MsiGetFileVersionA(sbyte* p0, sbyte* p1, uint* p2, sbyte* p3, uint* p4);
+    public static unsafe extern uint MsiGetFileVersionA(sbyte* szFilePath, sbyte* lpVersionBuf, uint* pcchVersionBuf, sbyte* lpLangBuf, uint* pcchLangBuf);
     [System.Runtime.InteropServices.DllImport("shell32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int SHGetFolderPathA(HWND__* p0, int p1, void* p2, uint p3, sbyte* p4);
+    public static unsafe extern int SHGetFolderPathA(HWND__* hwnd, int csidl, void* hToken, uint dwFlags, sbyte* pszPath);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static unsafe extern int InterlockedExchange(int* p0, int p1);
@@ -130,43 +130,43 @@ partial class Module
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int GetVersionExA(_OSVERSIONINFOA* p0);
+    public static unsafe extern int GetVersionExA(_OSVERSIONINFOA* lpVersionInfo);
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern uint SizeofResource(HINSTANCE__* p0, HRSRC__* p1);
+    public static unsafe extern uint SizeofResource(HINSTANCE__* hModule, HRSRC__* hResInfo);
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern void* LockResource(void* p0);
+    public static unsafe extern void* LockResource(void* hResData);
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern void* LoadResource(HINSTANCE__* p0, HRSRC__* p1);
+    public static unsafe extern void* LoadResource(HINSTANCE__* hModule, HRSRC__* hResInfo);
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern HRSRC__* FindResourceA(HINSTANCE__* p0, sbyte* p1, sbyte* p2);
+    public static unsafe extern HRSRC__* FindResourceA(HINSTANCE__* hModule, sbyte* lpName, sbyte* lpType);
     [System.Runtime.InteropServices.DllImport("mfc90.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern HINSTANCE__* AfxFindStringResourceHandle(uint p0);
+    public static unsafe extern HINSTANCE__* AfxFindStringResourceHandle(uint nID);
     [System.Runtime.InteropServices.DllImport("kernel32.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern int WideCharToMultiByte(uint p0, uint p1, char* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
+    public static unsafe extern int WideCharToMultiByte(uint CodePage, uint dwFlags, char* lpWideCharStr, int cchWideChar, sbyte* lpMultiByteStr, int cbMultiByte, sbyte* lpDefaultChar, int* lpUsedDefaultChar);
     [System.Runtime.InteropServices.DllImport("msi.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern uint MsiGetPropertyA(uint p0, sbyte* p1, sbyte* p2, uint* p3);
+    public static unsafe extern uint MsiGetPropertyA(uint hInstall, sbyte* szName, sbyte* szValueBuf, uint* pcchValueBuf);
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern void* malloc(uint p0);
+    public static unsafe extern void* malloc(uint size);
     [System.Runtime.InteropServices.DllImport("msvcrt.dll")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
-    public static unsafe extern void free(void* p0);
+    public static unsafe extern void free(void* memblock);
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged|System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurityAttribute]
     public static extern int _resetstkoflw();
